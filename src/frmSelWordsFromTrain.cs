@@ -45,6 +45,12 @@ namespace SelectWordsFromTrain
             weblogin.ScriptErrorsSuppressed = true;
             // init type
             cbTime.Text = "昨天";
+            GetOneLm();
+        }
+
+        private void rbWx_CheckedChanged(object sender, EventArgs e)
+        {
+            GetOneLm();
         }
 
 

@@ -250,6 +250,7 @@ namespace SelectWordsFromTrain
             this.rbWx.TabIndex = 13;
             this.rbWx.Text = "无线";
             this.rbWx.UseVisualStyleBackColor = true;
+            this.rbWx.CheckedChanged += new System.EventHandler(this.rbWx_CheckedChanged);
             // 
             // picStart
             // 
