@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SelectWordsFromTrain.Tests
+{
+    /// <summary>
+    /// Drives the form as a user would, from the test's thread: it is created behind the start-up
+    /// authorization, as Program.Main does once the launcher's value is accepted.
+    /// </summary>
+    public sealed class FormDriver : IDisposable
+    {
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        public readonly frmSelWordsFromTrain Form;
+
+        public FormDriver()
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Form = new frmSelWordsFromTrain();
+            Form.Show();
+        }
+
+        public T Get<T>(string name)
+        {
+            return (T)typeof(frmSelWordsFromTrain).GetField(name, Private).GetValue(Form);
+        }
+
+        /// <summary>
+        /// Raises the control's Click event, as a click on it does.
+        /// </summary>
+        public static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", Private).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        public static List<string> Items(ComboBox box)
+        {
+            return box.Items.Cast<object>().Select(box.GetItemText).ToList();
+        }
+
+        /// <summary>
+        /// Pumps the form's messages until the condition holds or ten seconds pass.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        /// <summary>
+        /// Runs the action and closes every message box that it shows, returning their texts.
+        /// </summary>
+        public static List<string> MessagesOf(Action action)
+        {
+            List<string> texts = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    texts.Add((string)box.GetType().GetField("msgbox_text", Private).GetValue(box));
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return texts;
+        }
+
+        public void Dispose()
+        {
+            Form.Dispose();
+        }
+    }
+}
