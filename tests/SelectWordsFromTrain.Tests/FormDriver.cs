@@ -22,6 +22,8 @@ namespace SelectWordsFromTrain.Tests
 
         public FormDriver()
         {
+            // As the start command does: Mono's WebBrowser runs on the browser stand-in.
+            Environment.SetEnvironmentVariable("MONO_BROWSER_ENGINE", "webkit");
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Form = new frmSelWordsFromTrain();
             Form.Show();
@@ -38,6 +40,33 @@ namespace SelectWordsFromTrain.Tests
         public static void Click(Control control)
         {
             typeof(Control).GetMethod("OnClick", Private).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Waits for the browser's page, then clicks 登录成功后点击我.
+        /// </summary>
+        public void SignIn()
+        {
+            WebBrowser browser = Get<WebBrowser>("weblogin");
+            Assert.True(WaitFor(() => browser.Document != null && browser.Document.Body.InnerText.Contains("账号")));
+            Click(Get<Button>("btnLogin"));
+        }
+
+        /// <summary>
+        /// Clicks 查询 and waits for 查询完成！.
+        /// </summary>
+        public void Query()
+        {
+            Label info = Get<Label>("lblInfo");
+            info.Text = "";
+            Click(Get<PictureBox>("picStart"));
+            Assert.True(WaitFor(() => info.Text == "查询完成！"));
+        }
+
+        public List<string[]> Rows()
+        {
+            return Get<DataGridView>("dgvWords").Rows.Cast<DataGridViewRow>()
+                .Select(row => row.Cells.Cast<DataGridViewCell>().Select(cell => Convert.ToString(cell.Value)).ToArray()).ToList();
         }
 
         public static List<string> Items(ComboBox box)
