@@ -297,6 +297,11 @@ namespace SelectWordsFromTrain
                             {
                                 cs21 = cs21 + 1;
                             }
+                            if (cs21 == 10)
+                            {
+                                cs21 = 0;
+                                cs1 = (Convert.ToInt32(cs1) + 1).ToString();
+                            }
                             if (string.IsNullOrEmpty(cs1))
                             {
                                 cs1 = "0";
@@ -316,7 +321,7 @@ namespace SelectWordsFromTrain
                     {
                         if (content.Length <= 2)
                         {
-                            rel ="￥0."+content ;
+                            rel ="￥0."+content.PadLeft(2, '0') ;
 
                         }
                         else if (content.Length > 2)

@@ -30,9 +30,11 @@ namespace SelectWordsFromTrain.Tests
         [Theory]
         [InlineData("1234", 0, "12.3%")]
         [InlineData("1257", 0, "12.6%")]
+        [InlineData("397", 0, "4.0%")]
         [InlineData("45", 0, "0.45%")]
         [InlineData("7", 0, "0.07%")]
         [InlineData("1234", 1, "￥12.34")]
+        [InlineData("5", 1, "￥0.05")]
         [InlineData("-12", 0, "0")]
         [InlineData(null, 1, "")]
         public void ConverToPrcFormatsRatesAndPrices(string content, int type, string shown)
