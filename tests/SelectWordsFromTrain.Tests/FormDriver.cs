@@ -89,18 +89,37 @@ namespace SelectWordsFromTrain.Tests
         }
 
         /// <summary>
-        /// Runs the action and closes every message box that it shows, returning their texts.
+        /// Runs the action and answers every message box that it shows with its first button (OK,
+        /// Yes), returning their texts. A file dialog gets saveAs typed as the file name and its
+        /// Save button clicked, or is cancelled where saveAs is null; its title joins the texts.
+        /// Clicks are posted, since a timer doesn't tick again while its handler runs.
         /// </summary>
-        public static List<string> MessagesOf(Action action)
+        public static List<string> MessagesOf(Action action, string saveAs = null)
         {
             List<string> texts = new List<string>();
+            HashSet<Form> answered = new HashSet<Form>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Visible && answered.Add(f)).ToList())
                 {
-                    texts.Add((string)box.GetType().GetField("msgbox_text", Private).GetValue(box));
-                    box.Close();
+                    if (open.GetType().Name == "MessageBoxForm")
+                    {
+                        texts.Add((string)Field(open, "msgbox_text"));
+                        open.BeginInvoke((MethodInvoker)((Button[])Field(open, "buttons"))[0].PerformClick);
+                    }
+                    else if (open.GetType().Name == "DialogForm")
+                    {
+                        FileDialog dialog = (FileDialog)Field(open, "owner");
+                        texts.Add(dialog.Title);
+                        if (saveAs == null)
+                        {
+                            open.Close();
+                            continue;
+                        }
+                        ((ComboBox)Field(dialog, "fileNameComboBox")).Text = saveAs;
+                        open.BeginInvoke((MethodInvoker)((Button)Field(dialog, "openSaveButton")).PerformClick);
+                    }
                 }
             };
             timer.Start();
@@ -113,6 +132,18 @@ namespace SelectWordsFromTrain.Tests
                 timer.Dispose();
             }
             return texts;
+        }
+
+        static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, Private);
+                if (field != null)
+                {
+                    return field.GetValue(owner);
+                }
+            }
         }
 
         public void Dispose()
