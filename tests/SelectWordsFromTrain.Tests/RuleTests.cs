@@ -92,7 +92,7 @@ namespace SelectWordsFromTrain.Tests
                     socket.Send(Encoding.UTF8.GetBytes(rest));
                     Thread.Sleep(3000);
                 }
-            });
+            }) { IsBackground = true };
             peer.Start();
             HttpWebAgent agent = new HttpWebAgent();
             agent.Method = "POST";
