@@ -14,9 +14,11 @@ namespace SelectWordsFromTrain.Tests
     /// </summary>
     public class RuleTests
     {
-        static object Call(string method, params object[] args)
+        /// <summary>
+        /// Calls the form's private method on a form that was never shown (no window is needed).
+        /// </summary>
+        static object Call(object form, string method, params object[] args)
         {
-            object form = FormatterServices.GetUninitializedObject(typeof(frmSelWordsFromTrain));
             try
             {
                 return typeof(frmSelWordsFromTrain).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
@@ -25,6 +27,11 @@ namespace SelectWordsFromTrain.Tests
             {
                 throw e.InnerException;
             }
+        }
+
+        static object NewForm()
+        {
+            return FormatterServices.GetUninitializedObject(typeof(frmSelWordsFromTrain));
         }
 
         [Theory]
@@ -39,13 +46,13 @@ namespace SelectWordsFromTrain.Tests
         [InlineData(null, 1, "")]
         public void ConverToPrcFormatsRatesAndPrices(string content, int type, string shown)
         {
-            Assert.Equal(shown, Call("ConverToPrc", content, type));
+            Assert.Equal(shown, Call(NewForm(), "ConverToPrc", content, type));
         }
 
         [Fact]
         public void ConverToPrcRefusesText()
         {
-            Assert.Throws<FormatException>(() => Call("ConverToPrc", "12a", 0));
+            Assert.Throws<FormatException>(() => Call(NewForm(), "ConverToPrc", "12a", 0));
         }
 
         [Fact]
@@ -62,15 +69,14 @@ namespace SelectWordsFromTrain.Tests
                 HttpWebAgent home = new HttpWebAgent();
                 home.Url = "http://subway.simba.taobao.com/";
                 home.UploadData();
-                object form = FormatterServices.GetUninitializedObject(typeof(frmSelWordsFromTrain));
+                object form = NewForm();
                 FieldInfo cookie = typeof(frmSelWordsFromTrain).GetField("cookie", BindingFlags.NonPublic | BindingFlags.Instance);
-                MethodInfo getToken = typeof(frmSelWordsFromTrain).GetMethod("getToken", BindingFlags.NonPublic | BindingFlags.Instance);
 
                 cookie.SetValue(form, home.Cookie);
-                Assert.Matches("^[0-9a-f]{32}$", (string)getToken.Invoke(form, new object[] { "" }));
+                Assert.Matches("^[0-9a-f]{32}$", (string)Call(form, "getToken", ""));
 
                 cookie.SetValue(form, "cookie2=unknown");
-                Assert.Equal("{\"code\":\"401\",\"msg\":\"not signed in\"}", getToken.Invoke(form, new object[] { "" }));
+                Assert.Equal("{\"code\":\"401\",\"msg\":\"not signed in\"}", Call(form, "getToken", ""));
             }
         }
 
