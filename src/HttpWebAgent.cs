@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.IO;
 using ICSharpCode.SharpZipLib.GZip;
 using System.IO.Compression;
+using System.Net.Security;
 
 namespace SelectWordsFromTrain
 {
@@ -91,6 +92,7 @@ namespace SelectWordsFromTrain
         private bool _unzip = false;
         private bool _complete = false;
         private bool _useproxy = false;
+        private bool _ssl = false;
 
         const string SPACE = " ";
         const string RN = "\r\n";
@@ -200,7 +202,7 @@ namespace SelectWordsFromTrain
             {
 
                 _url = value;
-                _url = _url.Replace("https", "http");
+                _ssl = _url.StartsWith("https://");
             }
         }
         /// <summary>
@@ -302,7 +304,7 @@ namespace SelectWordsFromTrain
                 int plength = 0;
                 if (_postdata != null)
                 {
-                    plength = _postdata.Length;
+                    plength = _encod.GetByteCount(_postdata);
                 }
                 _header += "\r\nAccept-Encoding: gzip, deflate";
                 _header += "\r\nContent-Type: application/x-www-form-urlencoded";
@@ -317,7 +319,7 @@ namespace SelectWordsFromTrain
             {
                 _header += RN + _other;
             }
-            _url = _url.Replace("http://", "");
+            _url = _url.Substring(_url.StartsWith("http://") ? 7 : _url.StartsWith("https://") ? 8 : 0);
             int _index = _url.IndexOf("/");
             if (_index == -1)
             {
@@ -344,6 +346,7 @@ namespace SelectWordsFromTrain
             else
             {
                 _host = _webhost;
+                _port = _ssl ? 443 : 80;
             }
             _header += "\r\nHost: " + _webhost;
             if (_cookie != null)
@@ -433,7 +436,7 @@ namespace SelectWordsFromTrain
             byte[] buf = null;
             byte[] send = null;
             if (_useproxy)
-                _spath = "http://" + _host + _spath;
+                _spath = "http://" + _webhost + _spath;
             string header = _method + SPACE + _spath + " " + "HTTP/1.1" + "\r\n";
             header += _header;
             if (_method == "POST")
@@ -457,6 +460,7 @@ namespace SelectWordsFromTrain
             int recv = 0;
             int pp = 0;
             IPEndPoint ipEnd = null;
+            Stream netstream = null;
 
             Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
@@ -494,6 +498,7 @@ namespace SelectWordsFromTrain
                         }
                         catch
                         {
+                            sock.Close();
                             acceptbuffer = new Byte[1];
                             acceptbuffer[0] = 0;
                             _complete = true;
@@ -507,10 +512,18 @@ namespace SelectWordsFromTrain
             try
             {
                 sock.Connect(ipEnd);
+                netstream = new NetworkStream(sock);
+                if (_ssl)
+                {
+                    SslStream ssl = new SslStream(netstream);
+                    ssl.AuthenticateAsClient(_host);
+                    netstream = ssl;
+                }
             }
             catch (Exception e)
             {
                 Console.WriteLine("连接" + _host + "失败，原因：" + e.ToString());
+                sock.Close();
                 acceptbuffer = new Byte[1];
                 acceptbuffer[0] = 0;
                 _complete = true;
@@ -518,11 +531,12 @@ namespace SelectWordsFromTrain
             }
             try
             {
-                sock.Send(send, send.Length, SocketFlags.None);
+                netstream.Write(send, 0, send.Length);
             }
             catch
             {
                 Console.WriteLine("发送数据失败");
+                sock.Close();
                 acceptbuffer = new Byte[1];
                 acceptbuffer[0] = 0;
                 _complete = true;
@@ -546,7 +560,7 @@ namespace SelectWordsFromTrain
                     }
                     time3 = DateTime.Now.Ticks;
                     ltime = (time3 - time) / TimeSpan.TicksPerMillisecond;
-                    recv = sock.Receive(retbuf, retbuf.Length, SocketFlags.None);
+                    recv = netstream.Read(retbuf, 0, retbuf.Length);
                     time3 = DateTime.Now.Ticks;
                     ltime = ((time3 - time) / TimeSpan.TicksPerMillisecond);
                     if (recv <= 0)
@@ -608,9 +622,9 @@ namespace SelectWordsFromTrain
                                                 _ahl = pp;
                                                 result = Encoding.UTF8.GetString(buf, 0, kk + 4);
 
-                                                if (result.IndexOf("Content-Length: ") > -1)
+                                                if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
                                                 {
-                                                    int b01 = result.IndexOf("Content-Length: ");
+                                                    int b01 = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
                                                     string s01 = result.Substring(b01);
                                                     b01 = s01.IndexOf("\r");
                                                     s01 = s01.Substring(16, b01 - 16);
@@ -634,6 +648,11 @@ namespace SelectWordsFromTrain
                                 try
                                 {
                                     buf[i] = retbuf[i];
+                                    if (i + 6 < recv && retbuf[i] == 13 && retbuf[i + 1] == 10 && retbuf[i + 2] == 48
+                                        && retbuf[i + 3] == 13 && retbuf[i + 4] == 10 && retbuf[i + 5] == 13 && retbuf[i + 6] == 10)
+                                    {
+                                        completed1 = true;
+                                    }
                                     if (i + 3 < retbuf.Length)
                                     {
                                         if (retbuf[i] == 13 && retbuf[i + 1] == 10
@@ -643,9 +662,9 @@ namespace SelectWordsFromTrain
                                             pp = i + 4;
                                             _ahl = pp;
                                             result = Encoding.UTF8.GetString(retbuf, 0, i + 4);
-                                            if (result.IndexOf("Content-Length: ") > -1)
+                                            if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
                                             {
-                                                int b01 = result.IndexOf("Content-Length: ");
+                                                int b01 = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
                                                 string s01 = result.Substring(b01);
                                                 b01 = s01.IndexOf("\r");
                                                 s01 = s01.Substring(16, b01 - 16);
@@ -760,7 +779,7 @@ namespace SelectWordsFromTrain
             while (true)
             {
                 passTicks = DateTime.Now.Ticks - createTime.Ticks;
-                if (passTicks / 1000 > 3000000)
+                if (passTicks / TimeSpan.TicksPerMillisecond > _timeout)
                 {
                     _complete = true;
 
@@ -804,6 +823,7 @@ namespace SelectWordsFromTrain
         {
             try
             {
+                string last = _cookie;
                 _cookie = "";
                 if (buf != null)
                 {
@@ -816,7 +836,7 @@ namespace SelectWordsFromTrain
                         if (ind > -1)
                         {
                             Strbuf = Strbuf.Substring(ind + ver.Length, Strbuf.Length - ind - ver.Length);
-                            ind = Strbuf.IndexOf(";");
+                            ind = Strbuf.IndexOfAny(new char[] { ';', '\r' });
 
                             s1 = Strbuf.Substring(0, ind);
                             Strbuf = Strbuf.Substring(ind);
@@ -838,6 +858,10 @@ namespace SelectWordsFromTrain
                             break;
                         }
                         Thread.Sleep(1);
+                    }
+                    if (_cookie == "")
+                    {
+                        _cookie = last;
                     }
                 }
             }
@@ -874,12 +898,14 @@ namespace SelectWordsFromTrain
                         myHttpWebRequest.Headers.Add("cookie:" + cookies.Trim());
                     }
 
-                    HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
-                    Stream receiveStream = myHttpWebResponse.GetResponseStream();
-                    StreamReader readerOfStream = new StreamReader(receiveStream, encoding);
-                    result = readerOfStream.ReadToEnd();
+                    using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse())
+                    {
+                        Stream receiveStream = myHttpWebResponse.GetResponseStream();
+                        StreamReader readerOfStream = new StreamReader(receiveStream, encoding);
+                        result = readerOfStream.ReadToEnd();
 
-                    myHttpWebResponse.Close();
+                        myHttpWebResponse.Close();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -907,7 +933,7 @@ namespace SelectWordsFromTrain
             }
             myHttpWebRequest.Method = "POST";
             myHttpWebRequest.ContentType = "application/x-www-form-urlencoded";
-            myHttpWebRequest.ContentLength = postDataStr.Length;
+            myHttpWebRequest.ContentLength = System.Text.Encoding.GetEncoding("gb2312").GetByteCount(postDataStr);
 
             Stream myRequestStream = myHttpWebRequest.GetRequestStream();
             StreamWriter myStreamWriter = new StreamWriter(myRequestStream, System.Text.Encoding.GetEncoding("gb2312"));
@@ -915,15 +941,17 @@ namespace SelectWordsFromTrain
             myStreamWriter.Close();
 
 
-            HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
-            Stream myResponseStream = myHttpWebResponse.GetResponseStream();
-            StreamReader myStreamReader = new StreamReader(myResponseStream, System.Text.Encoding.GetEncoding("utf-8"));
-            string retString = myStreamReader.ReadLine();
-            string ret2 = myStreamReader.ReadToEnd();//增加一行
-            myStreamReader.Close();
-            myResponseStream.Close();
+            using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse())
+            {
+                Stream myResponseStream = myHttpWebResponse.GetResponseStream();
+                StreamReader myStreamReader = new StreamReader(myResponseStream, System.Text.Encoding.GetEncoding("utf-8"));
+                string retString = myStreamReader.ReadLine();
+                string ret2 = myStreamReader.ReadToEnd();//增加一行
+                myStreamReader.Close();
+                myResponseStream.Close();
 
-            return ret2;
+                return ret2;
+            }
         }
 
         #endregion
@@ -950,14 +978,16 @@ namespace SelectWordsFromTrain
             myHttpWebRequest.Method = "GET";
             myHttpWebRequest.ContentType = "text/html;charset=UTF-8";
 
-            HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
-            Stream myResponseStream = myHttpWebResponse.GetResponseStream();
-            StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
-            string retString = myStreamReader.ReadToEnd();
-            myStreamReader.Close();
-            myResponseStream.Close();
+            using (HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse())
+            {
+                Stream myResponseStream = myHttpWebResponse.GetResponseStream();
+                StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.GetEncoding("utf-8"));
+                string retString = myStreamReader.ReadToEnd();
+                myStreamReader.Close();
+                myResponseStream.Close();
 
-            return retString;
+                return retString;
+            }
         }
         #endregion
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -81,6 +82,11 @@ namespace SelectWordsFromTrain.Tests
         }
 
         /// <summary>
+        /// The request that the peer of Upload received last.
+        /// </summary>
+        static string asked;
+
+        /// <summary>
         /// Answers one request with the head, then the rest a moment later, and keeps the
         /// connection open, so that only the reply itself can tell the agent that it has ended.
         /// </summary>
@@ -92,7 +98,8 @@ namespace SelectWordsFromTrain.Tests
             {
                 using (Socket socket = listener.AcceptSocket())
                 {
-                    socket.Receive(new byte[4096]);
+                    byte[] request = new byte[4096];
+                    asked = Encoding.UTF8.GetString(request, 0, socket.Receive(request));
                     socket.Send(Encoding.UTF8.GetBytes(head));
                     Thread.Sleep(200);
                     socket.Send(Encoding.UTF8.GetBytes(rest));
@@ -102,8 +109,8 @@ namespace SelectWordsFromTrain.Tests
             peer.Start();
             HttpWebAgent agent = new HttpWebAgent();
             agent.Method = "POST";
-            agent.Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/report";
-            agent.PostData = "a=1";
+            agent.Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/report?back=https://x/";
+            agent.PostData = "kw=中文";
             DateTime start = DateTime.Now;
             body = Encoding.UTF8.GetString(agent.UploadData());
             Assert.True(DateTime.Now - start < TimeSpan.FromSeconds(2));
@@ -111,21 +118,105 @@ namespace SelectWordsFromTrain.Tests
             return agent;
         }
 
-        [Fact]
-        public void UploadDataReadsTheBodyByContentLengthAndKeepsTheSetCookies()
+        [Theory]
+        [InlineData("Content-Length")]
+        [InlineData("content-length")]
+        public void UploadDataSendsTheUrlAndFormAsGivenReadsTheBodyByItsLengthAndKeepsTheSetCookies(string lengthHeader)
         {
             string body;
-            HttpWebAgent agent = Upload("HTTP/1.1 200 OK\r\nSet-Cookie: sid=abc; Path=/\r\nSet-Cookie: u=1; HttpOnly\r\nContent-Length: 7\r\n\r\n", "中文!", out body);
+            HttpWebAgent agent = Upload("HTTP/1.1 200 OK\r\nSet-Cookie: sid=abc; Path=/\r\nSet-Cookie: u=1\r\nContent-Type: text/plain; charset=utf-8\r\n"
+                + lengthHeader + ": 7\r\n\r\n", "中文!", out body);
             Assert.Equal("中文!", body);
             Assert.Equal("sid=abc; u=1", agent.Cookie);
+            Assert.StartsWith("POST /report?back=https://x/ HTTP/1.1\r\n", asked);
+            Assert.Contains("\r\nContent-Length: 9\r\n", asked);
+            Assert.EndsWith("\r\n\r\nkw=中文", asked);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UploadDataEndsAChunkedReplyAtTheLastChunk(bool inOneRead)
+        {
+            string body;
+            string head = "HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n";
+            string rest = "5\r\nhello\r\n0\r\n\r\n";
+            Upload(inOneRead ? head + rest : head, inOneRead ? "" : rest, out body);
+            Assert.Equal(rest, body);
         }
 
         [Fact]
-        public void UploadDataEndsAChunkedReplyAtTheLastChunk()
+        public void UploadDataKeepsTheSessionAndTakesTheNextUrlsOwnPortWhenReused()
         {
-            string body;
-            Upload("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n", "5\r\nhello\r\n0\r\n\r\n", out body);
-            Assert.Equal("5\r\nhello\r\n0\r\n\r\n", body);
+            using (new PlatformStandIn())
+            {
+                string body;
+                HttpWebAgent agent = Upload("HTTP/1.1 200 OK\r\nSet-Cookie: sid=abc; Path=/\r\nContent-Length: 2\r\n\r\n", "ok", out body);
+                agent.Url = "http://new.subway.simba.taobao.com/bpenv/getLoginUserInfo.htm";
+                Assert.Equal("{\"code\":\"401\",\"msg\":\"not signed in\"}", Encoding.UTF8.GetString(agent.UploadData()));
+                Assert.Equal("sid=abc", agent.Cookie);
+            }
+        }
+
+        [Fact]
+        public void UploadDataSpeaksTlsToAnHttpsUrl()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            byte[] first = new byte[1];
+            Thread peer = new Thread(() =>
+            {
+                using (Socket socket = listener.AcceptSocket())
+                {
+                    socket.Receive(first);
+                }
+            }) { IsBackground = true };
+            peer.Start();
+            HttpWebAgent agent = new HttpWebAgent();
+            agent.Url = "https://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            Assert.Equal(new byte[] { 0 }, agent.UploadData());
+            listener.Stop();
+            // 0x16 opens a TLS handshake record; plain HTTP would start with "GET".
+            Assert.Equal(0x16, first[0]);
+        }
+
+        [Fact]
+        public void UploadDataGivesUpAfterItsTimeout()
+        {
+            // The listener's backlog takes the connection, and nothing ever answers on it.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            HttpWebAgent agent = new HttpWebAgent();
+            agent.Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            agent.Timeout = 1000;
+            DateTime start = DateTime.Now;
+            Assert.Equal(new byte[] { 0 }, agent.UploadData());
+            Assert.True(DateTime.Now - start < TimeSpan.FromSeconds(3));
+            listener.Stop();
+        }
+
+        [Fact]
+        public void SendDataByPostDeclaresTheLengthOfTheGb2312BytesItWrites()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            using (HttpListener listener = new HttpListener())
+            {
+                listener.Prefixes.Add(url);
+                listener.Start();
+                Thread peer = new Thread(() =>
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    string form = new StreamReader(context.Request.InputStream, Encoding.GetEncoding("gb2312")).ReadToEnd();
+                    byte[] reply = Encoding.UTF8.GetBytes("first line\n" + form);
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }) { IsBackground = true };
+                peer.Start();
+                Assert.Equal("kw=中文", new HttpWebAgent().SendDataByPost(url, "kw=中文", null));
+            }
         }
 
         [Fact]
