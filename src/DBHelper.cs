@@ -16,9 +16,9 @@ namespace SelectWordsFromTrain
         public int ExecuteNonQuery(string sql)
         {
             int total = 0;
+            SQLiteConnection cn = getConnection();
             try
             {
-                SQLiteConnection cn = getConnection();
                 cn.Open();
                 SQLiteCommand cmd = new SQLiteCommand(sql, cn);
                 cmd.Connection = cn;
@@ -29,6 +29,10 @@ namespace SelectWordsFromTrain
             {
                 total = 0;
             }
+            finally
+            {
+                cn.Close();
+            }
            
             return total;
         }
@@ -36,9 +40,9 @@ namespace SelectWordsFromTrain
         public DataTable getDataTable(string sql)
         {
             DataTable dt=new DataTable();
+            SQLiteConnection cn = getConnection();
             try
             {
-                SQLiteConnection cn = getConnection();
                 cn.Open();
                 SQLiteCommand cmd = new SQLiteCommand(sql, cn);
                 cmd.Connection = cn;
@@ -54,6 +58,10 @@ namespace SelectWordsFromTrain
             }
             catch
             {
+            }
+            finally
+            {
+                cn.Close();
             }
             return dt;
         }
