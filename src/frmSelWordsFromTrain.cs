@@ -173,9 +173,10 @@ namespace SelectWordsFromTrain
             {
                 isPc = true;
             }
-            // Rows are cleared before the worker starts, so results from an earlier run never mix
-            // with new ones.
+            // Rows are cleared before the worker starts, and 查询 stays disabled until the worker ends,
+            // so results from an earlier run never mix with new ones.
             dgvWords.Rows.Clear();
+            picStart.Enabled = false;
             Thread thg = new Thread(new ThreadStart(GetData));
             thg.Start();
         }
@@ -246,6 +247,7 @@ namespace SelectWordsFromTrain
                   
                 }
             }
+            this.Invoke((MethodInvoker)delegate { picStart.Enabled = true; });
             this.Invoke(new DelSetInfo(setInfo),"查询完成！");
         }
         /// <summary>
