@@ -23,7 +23,6 @@ namespace SelectWordsFromTrain
                 SQLiteCommand cmd = new SQLiteCommand(sql, cn);
                 cmd.Connection = cn;
                 total = cmd.ExecuteNonQuery();
-                cn.Close();
             }
             catch
             {
@@ -52,8 +51,6 @@ namespace SelectWordsFromTrain
                 DataSet ds = new DataSet();
                 da.Fill(ds);
                 dt = ds.Tables[0];
-
-                cn.Close();
 
             }
             catch

@@ -903,8 +903,6 @@ namespace SelectWordsFromTrain
                         Stream receiveStream = myHttpWebResponse.GetResponseStream();
                         StreamReader readerOfStream = new StreamReader(receiveStream, encoding);
                         result = readerOfStream.ReadToEnd();
-
-                        myHttpWebResponse.Close();
                     }
                 }
                 catch (Exception ex)
