@@ -9,16 +9,6 @@ namespace SelectWordsFromTrain
         }
         #endregion
 
-        #region 变量
-        string _word = string.Empty;
-        int _impression = 0;
-        int _click = 0;
-        string _ctr = string.Empty;
-        string _cvr = string.Empty;
-        string _avgPrice = string.Empty;
-        int _competition = 0;
-        #endregion
-
         #region 属性
         public string word
         {
