@@ -62,8 +62,7 @@ namespace SelectWordsFromTrain
                 type = "1";
             }
             string sqlCmd = "select DISTINCT one from words where type='" + type + "'";
-            DataTable dt = new DataTable();
-            dt = helper.getDataTable(sqlCmd);
+            DataTable dt = helper.getDataTable(sqlCmd);
             cbOne.DataSource = dt;
             cbOne.DisplayMember = "one";
             cbOne.SelectedIndex = -1;
@@ -80,8 +79,7 @@ namespace SelectWordsFromTrain
                 type = "1";
             }
             string sqlCmd = "select DISTINCT two from words where type='" + type+"' and one='"+cbOne.Text.Replace("'", "''")+"'";
-            DataTable dt = new DataTable();
-            dt = helper.getDataTable(sqlCmd);
+            DataTable dt = helper.getDataTable(sqlCmd);
             cbTwo.DataSource = dt;
             cbTwo.DisplayMember = "two";
             cbTwo.SelectedIndex = -1;
@@ -95,8 +93,7 @@ namespace SelectWordsFromTrain
                 type = "1";
             }
             string sqlCmd = "select DISTINCT three from words where type='" + type + "' and two='" + cbTwo.Text.Replace("'", "''") + "'";
-            DataTable dt = new DataTable();
-            dt = helper.getDataTable(sqlCmd);
+            DataTable dt = helper.getDataTable(sqlCmd);
             cbThree.DataSource = dt;
             cbThree.DisplayMember = "three";
             cbThree.SelectedIndex = -1;
@@ -110,8 +107,7 @@ namespace SelectWordsFromTrain
                 type = "1";
             }
             string sqlCmd = "select DISTINCT four from words where type='" + type + "' and three='" + cbThree.Text.Replace("'", "''") + "'";
-            DataTable dt = new DataTable();
-            dt = helper.getDataTable(sqlCmd);
+            DataTable dt = helper.getDataTable(sqlCmd);
             cbFour.DataSource = dt;
             cbFour.DisplayMember = "four";
             cbFour.SelectedIndex = -1;
@@ -152,7 +148,6 @@ namespace SelectWordsFromTrain
             {
                 sqlCmd = sqlCmd + "and type='1'";
             }
-            dtWords = new DataTable();
             dtWords = helper.getDataTable(sqlCmd);
             if (dtWords==null || dtWords.Rows.Count==0)
             {
@@ -350,7 +345,7 @@ namespace SelectWordsFromTrain
             {
                 for (int i = 0; i < arrLab.Length; i++)
                 {
-                    switch (arrLab[i].Replace("\"", "").Split(':')[0].ToString())
+                    switch (arrLab[i].Replace("\"", "").Split(':')[0])
                     {
                         case "impression":
                             rel += arrLab[i].Split(':')[1].Replace("\"", "") + ",";
@@ -545,7 +540,6 @@ namespace SelectWordsFromTrain
         private void btnLogin_Click(object sender, EventArgs e)
         {
             string text = weblogin.Document.Body.InnerText;
-            string innerHtml = weblogin.Document.Body.InnerHtml;
             if (text.IndexOf("重新登陆") != -1 )
             {
                 MessageBox.Show("请重新登陆！", "提示");
@@ -558,7 +552,6 @@ namespace SelectWordsFromTrain
             }
             // The cookie taken from the browser is what later requests send.
             cookie =UserClassLibrary.GetFullCookie.FullWebBrowserCookie.GetCookieInternal(weblogin.Document.Url, true);
-            string cs = weblogin.Document.Body.InnerText;
             StringBuilder sbCookie = new StringBuilder();
             sbCookie.Append("isg=YOUR_ISG;l=YOUR_L;t=YOUR_T;tracknick=YOUR_NICK;" );
             sbCookie.Append("cookie2=YOUR_COOKIE2;");
