@@ -430,14 +430,12 @@ namespace SelectWordsFromTrain
         /// </summary>
         void UploadData_Thread()
         {
-            DateTime Date1 = DateTime.Now;
-
             CreateHeader();
             byte[] buf = null;
             byte[] send = null;
             if (_useproxy)
                 _spath = "http://" + _webhost + _spath;
-            string header = _method + SPACE + _spath + " " + "HTTP/1.1" + "\r\n";
+            string header = _method + SPACE + _spath + SPACE + "HTTP/1.1" + RN;
             header += _header;
             if (_method == "POST")
             {
@@ -452,13 +450,8 @@ namespace SelectWordsFromTrain
 
             string result = "";
             int letlength = -1;
-            long ltime;
-            long time3;
-            long time;
-            time = DateTime.Now.Ticks;
             bool completed1 = false;
             int recv = 0;
-            int pp = 0;
             IPEndPoint ipEnd = null;
             Stream netstream = null;
 
@@ -558,11 +551,7 @@ namespace SelectWordsFromTrain
                             break;
                         }
                     }
-                    time3 = DateTime.Now.Ticks;
-                    ltime = (time3 - time) / TimeSpan.TicksPerMillisecond;
                     recv = netstream.Read(retbuf, 0, retbuf.Length);
-                    time3 = DateTime.Now.Ticks;
-                    ltime = ((time3 - time) / TimeSpan.TicksPerMillisecond);
                     if (recv <= 0)
                     {
                         break;
@@ -574,15 +563,14 @@ namespace SelectWordsFromTrain
                         byte[] tempd = buf;
                         if (tempd != null)
                         {
-                            int n2 = retn;
-                            buf = new Byte[n2];
+                            buf = new Byte[retn];
                             try
                             {
                                 for (int j = 0; j < tempd.Length; j++)
                                 {
                                     buf[j] = tempd[j];
                                 }
-                                for (int j = tempd.Length; j < n2; j++)
+                                for (int j = tempd.Length; j < retn; j++)
                                 {
                                     buf[j] = retbuf[j - tempd.Length];
                                     if (retbuf.Length >= j - tempd.Length + 7)
@@ -618,8 +606,7 @@ namespace SelectWordsFromTrain
                                                       && _ahl == 0
                                                       )
                                             {
-                                                pp = kk + 4;
-                                                _ahl = pp;
+                                                _ahl = kk + 4;
                                                 result = Encoding.UTF8.GetString(buf, 0, kk + 4);
 
                                                 if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
@@ -659,8 +646,7 @@ namespace SelectWordsFromTrain
                                           && retbuf[i + 2] == 13 && retbuf[i + 3] == 10
                                           && _ahl == 0)
                                         {
-                                            pp = i + 4;
-                                            _ahl = pp;
+                                            _ahl = i + 4;
                                             result = Encoding.UTF8.GetString(retbuf, 0, i + 4);
                                             if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
                                             {
@@ -691,8 +677,6 @@ namespace SelectWordsFromTrain
             }
 
             sock.Close();
-            time3 = DateTime.Now.Ticks;
-            ltime = (time3 - time);
             if (buf != null)
             {
                 try
@@ -700,7 +684,6 @@ namespace SelectWordsFromTrain
                     //判断请求Cookie得到返回的Cookie字符串
                     GetCookieID(buf);
                     _headerflag = true;//选择新Cookie
-                    DateTime Date2 = DateTime.Now;
 
                     try
                     {
@@ -746,7 +729,6 @@ namespace SelectWordsFromTrain
 
                         }
 
-                        string returndata = _encod.GetString(temp);
                         System.IO.MemoryStream ms = new System.IO.MemoryStream(temp, 0, temp.Length);
                         System.IO.Stream stream = new ICSharpCode.SharpZipLib.GZip.GZipInputStream(ms);
                         System.IO.StreamReader sr = new System.IO.StreamReader(stream, _encod);
