@@ -172,8 +172,8 @@ namespace SelectWordsFromTrain
             // so results from an earlier run never mix with new ones.
             dgvWords.Rows.Clear();
             picStart.Enabled = false;
-            Thread thg = new Thread(new ThreadStart(GetData));
-            thg.Start();
+            Thread worker = new Thread(new ThreadStart(GetData));
+            worker.Start();
         }
         delegate void DelAddToGrid(Item item);
         delegate void DelSetInfo(string info);
@@ -202,14 +202,14 @@ namespace SelectWordsFromTrain
                     // The response holds two "network" blocks. Index 1 is the first block (read
                     // for PC) and index 2 is the second (read for wireless), so fewer than three
                     // pieces means no usable data.
-                    string[] src1 = html.Split(new string[] { "\"network\":" }, StringSplitOptions.None);
-                    if (src1.Length > 2)
+                    string[] networkBlocks = html.Split(new string[] { "\"network\":" }, StringSplitOptions.None);
+                    if (networkBlocks.Length > 2)
                     {
                         // Fields are taken by position after splitting on commas, not by name.
                         // Positions 1, 3, 5, 6, 7 and 8 must stay impression, click, ctr,
                         // competition, cvr and avgPrice in the response order.
-                        string[] halfItem = src1[1].Split(new string[] { "," }, StringSplitOptions.None);
-                        string[] fullItem = src1[2].Split(new string[] { "," }, StringSplitOptions.None);
+                        string[] pcFields = networkBlocks[1].Split(new string[] { "," }, StringSplitOptions.None);
+                        string[] wxFields = networkBlocks[2].Split(new string[] { "," }, StringSplitOptions.None);
 
                         Item item = new Item();
                         item.word = dtWords.Rows[i]["word"].ToString();
@@ -217,25 +217,25 @@ namespace SelectWordsFromTrain
                         {
                             // The impression, click and competition values must parse as integers;
                             // int.Parse throws otherwise.
-                            item.impression = int.Parse(halfItem[1].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
-                            item.click = int.Parse(halfItem[3].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
-                            item.ctr = ConverToPrc(halfItem[5].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
-                            item.cvr = ConverToPrc(halfItem[7].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
-                            string adp=halfItem[8].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", "");
+                            item.impression = int.Parse(pcFields[1].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.click = int.Parse(pcFields[3].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.ctr = ConverToPrc(pcFields[5].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
+                            item.cvr = ConverToPrc(pcFields[7].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
+                            string adp=pcFields[8].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", "");
                             // The PC price drops one trailing character before conversion, while
                             // the wireless one at 200 drops two.
                             item.avgPrice = ConverToPrc(adp.Substring(0,adp.Length-1), 1);
-                            item.competition = int.Parse(halfItem[6].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.competition = int.Parse(pcFields[6].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
                         }
                         else
                         {
-                            item.impression = int.Parse(fullItem[1].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
-                            item.click = int.Parse(fullItem[3].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
-                            item.ctr = ConverToPrc(fullItem[5].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
-                            item.cvr = ConverToPrc(fullItem[7].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
-                            string adp = fullItem[8].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", "");
+                            item.impression = int.Parse(wxFields[1].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.click = int.Parse(wxFields[3].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.ctr = ConverToPrc(wxFields[5].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
+                            item.cvr = ConverToPrc(wxFields[7].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""), 0);
+                            string adp = wxFields[8].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", "");
                             item.avgPrice = ConverToPrc(adp.Substring(0, adp.Length - 2), 1);
-                            item.competition = int.Parse(fullItem[6].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
+                            item.competition = int.Parse(wxFields[6].Split(new string[] { ":" }, StringSplitOptions.None)[1].Replace("\"", ""));
                         }
                         this.Invoke(new DelAddToGrid(AddToGrid), item);
                     }
@@ -286,24 +286,24 @@ namespace SelectWordsFromTrain
                     {
                         if (content.Length > 2)
                         {
-                            string cs1 = content.Substring(0,content.Length-2);
-                            string cs2 = content.Substring(content.Length-2,2);
-                            int cs21 = Convert.ToInt32(cs2.Substring(0,1));
-                            int cs22=Convert.ToInt32(cs2.Substring(1,1));
-                            if (cs22>=5)
+                            string whole = content.Substring(0,content.Length-2);
+                            string decimals = content.Substring(content.Length-2,2);
+                            int tenths = Convert.ToInt32(decimals.Substring(0,1));
+                            int hundredths=Convert.ToInt32(decimals.Substring(1,1));
+                            if (hundredths>=5)
                             {
-                                cs21 = cs21 + 1;
+                                tenths = tenths + 1;
                             }
-                            if (cs21 == 10)
+                            if (tenths == 10)
                             {
-                                cs21 = 0;
-                                cs1 = (Convert.ToInt32(cs1) + 1).ToString();
+                                tenths = 0;
+                                whole = (Convert.ToInt32(whole) + 1).ToString();
                             }
-                            if (string.IsNullOrEmpty(cs1))
+                            if (string.IsNullOrEmpty(whole))
                             {
-                                cs1 = "0";
+                                whole = "0";
                             }
-                            rel = cs1 + "." + cs21 + "%";
+                            rel = whole + "." + tenths + "%";
                         }
                         else if (content.Length == 2)
                         {
@@ -323,9 +323,9 @@ namespace SelectWordsFromTrain
                         }
                         else if (content.Length > 2)
                         {
-                            string cs1 = content.Substring(0, content.Length - 2);
-                            string cs2 = content.Substring(content.Length - 2, 2);
-                            rel = "￥"+cs1 + "." +cs2 ;
+                            string whole = content.Substring(0, content.Length - 2);
+                            string decimals = content.Substring(content.Length - 2, 2);
+                            rel = "￥"+whole + "." +decimals ;
 
                         }
                     }
@@ -413,9 +413,9 @@ namespace SelectWordsFromTrain
             }
             HttpWebAgent webAgent = new HttpWebAgent();
             // The keyword is sent hex-encoded in the query and form-encoded inside _referer.
-            string biworstr = UrlToHex(keyword);
+            string bidwordstr = UrlToHex(keyword);
             webAgent.Method = "POST";
-            webAgent.Url = "http://subway.simba.taobao.com/report/getNetworkPerspective.htm?bidwordstr="+biworstr+"&startDate="+startDate+"&endDate="+endDate+"&perspectiveType="+perspectiveType; 
+            webAgent.Url = "http://subway.simba.taobao.com/report/getNetworkPerspective.htm?bidwordstr="+bidwordstr+"&startDate="+startDate+"&endDate="+endDate+"&perspectiveType="+perspectiveType; 
             webAgent.PostData = "sla=json&isAjaxRequest=true&token="+token+"&_referer=%2Ftools%2Finsight%2Fqueryresult%3Fkws%3D" + HttpUtility.UrlEncode(keyword);
             webAgent.Cookie = cookie;
             byte[] data = null;
@@ -606,8 +606,8 @@ namespace SelectWordsFromTrain
             {
                 for (int i = 0; i < arrValue.Length; i++)
                 {
-                    string val1=arrValue[i].Split(':')[0];
-                    if (val1.Replace("\"", "").Equals("token"))
+                    string key=arrValue[i].Split(':')[0];
+                    if (key.Replace("\"", "").Equals("token"))
                     {
                         result = arrValue[i].Split(':')[1].Replace("\"", "");
                         break;
