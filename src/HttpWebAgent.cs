@@ -330,13 +330,13 @@ namespace SelectWordsFromTrain
                 _webhost = _url.Substring(0, _index);
                 _spath = _url.Substring(_index, _url.Length - _index);
             }
-            int _poi = _webhost.IndexOf(":");
-            if (_poi > -1)
+            int _colon = _webhost.IndexOf(":");
+            if (_colon > -1)
             {
-                _host = _webhost.Substring(0, _poi);
+                _host = _webhost.Substring(0, _colon);
                 try
                 {
-                    _port = Int32.Parse(_webhost.Substring(_poi + 1, _webhost.Length - _poi - 1));
+                    _port = Int32.Parse(_webhost.Substring(_colon + 1, _webhost.Length - _colon - 1));
                 }
                 catch
                 {
@@ -449,8 +449,8 @@ namespace SelectWordsFromTrain
             send = _encod.GetBytes(header);
 
             string result = "";
-            int letlength = -1;
-            bool completed1 = false;
+            int contentLength = -1;
+            bool completed = false;
             int recv = 0;
             IPEndPoint ipEnd = null;
             Stream netstream = null;
@@ -538,7 +538,7 @@ namespace SelectWordsFromTrain
             _ahl = 0;
             Byte[] retbuf = new Byte[1024];
             int retn = 0;
-            completed1 = false;
+            completed = false;
             try
             {
                 while (true)
@@ -546,7 +546,7 @@ namespace SelectWordsFromTrain
                     if (buf != null)
                     {
                         int bmlen = buf.Length;
-                        if ((bmlen - _ahl >= letlength && letlength > -1) || completed1)
+                        if ((bmlen - _ahl >= contentLength && contentLength > -1) || completed)
                         {
                             break;
                         }
@@ -585,7 +585,7 @@ namespace SelectWordsFromTrain
                                             && retbuf[j - tempd.Length + 5] == 13
                                             && retbuf[j - tempd.Length + 6] == 10)
                                             {
-                                                completed1 = true;
+                                                completed = true;
                                             }
                                         }
                                         catch
@@ -611,11 +611,11 @@ namespace SelectWordsFromTrain
 
                                                 if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
                                                 {
-                                                    int b01 = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
-                                                    string s01 = result.Substring(b01);
-                                                    b01 = s01.IndexOf("\r");
-                                                    s01 = s01.Substring(16, b01 - 16);
-                                                    letlength = Int32.Parse(s01);
+                                                    int index = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
+                                                    string lengthText = result.Substring(index);
+                                                    index = lengthText.IndexOf("\r");
+                                                    lengthText = lengthText.Substring(16, index - 16);
+                                                    contentLength = Int32.Parse(lengthText);
                                                 }
                                             }
                                         }
@@ -638,7 +638,7 @@ namespace SelectWordsFromTrain
                                     if (i + 6 < recv && retbuf[i] == 13 && retbuf[i + 1] == 10 && retbuf[i + 2] == 48
                                         && retbuf[i + 3] == 13 && retbuf[i + 4] == 10 && retbuf[i + 5] == 13 && retbuf[i + 6] == 10)
                                     {
-                                        completed1 = true;
+                                        completed = true;
                                     }
                                     if (i + 3 < retbuf.Length)
                                     {
@@ -650,11 +650,11 @@ namespace SelectWordsFromTrain
                                             result = Encoding.UTF8.GetString(retbuf, 0, i + 4);
                                             if (result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase) > -1)
                                             {
-                                                int b01 = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
-                                                string s01 = result.Substring(b01);
-                                                b01 = s01.IndexOf("\r");
-                                                s01 = s01.Substring(16, b01 - 16);
-                                                letlength = Int32.Parse(s01);
+                                                int index = result.IndexOf("Content-Length: ", StringComparison.OrdinalIgnoreCase);
+                                                string lengthText = result.Substring(index);
+                                                index = lengthText.IndexOf("\r");
+                                                lengthText = lengthText.Substring(16, index - 16);
+                                                contentLength = Int32.Parse(lengthText);
                                             }
                                         }
                                     }
@@ -810,28 +810,28 @@ namespace SelectWordsFromTrain
                 if (buf != null)
                 {
                     string Strbuf = _encod.GetString(buf, 0, this._ahl);
-                    string s1;
-                    string ver = "Set-Cookie: ";
+                    string cookiePair;
+                    string setCookie = "Set-Cookie: ";
                     while (true)
                     {
-                        int ind = Strbuf.IndexOf(ver);
+                        int ind = Strbuf.IndexOf(setCookie);
                         if (ind > -1)
                         {
-                            Strbuf = Strbuf.Substring(ind + ver.Length, Strbuf.Length - ind - ver.Length);
+                            Strbuf = Strbuf.Substring(ind + setCookie.Length, Strbuf.Length - ind - setCookie.Length);
                             ind = Strbuf.IndexOfAny(new char[] { ';', '\r' });
 
-                            s1 = Strbuf.Substring(0, ind);
+                            cookiePair = Strbuf.Substring(0, ind);
                             Strbuf = Strbuf.Substring(ind);
 
-                            if (s1.Length > 0)
+                            if (cookiePair.Length > 0)
                             {
                                 if (_cookie != "")
                                 {
-                                    _cookie = _cookie + "; " + s1;
+                                    _cookie = _cookie + "; " + cookiePair;
                                 }
                                 else
                                 {
-                                    _cookie = s1;
+                                    _cookie = cookiePair;
                                 }
                             }
                         }
